@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HighScoreManager : MonoBehaviour {
+	private const int LeaderboardLength = 10; // set the leaderboard length as 10.
+
+	public GameObject numberPrefab;
+	public GameObject namePrefab; 
+	public GameObject scorePrefab;
+	public GameObject container;
+	private float posYStart = 2.7f;
+	private float posYDelta = -0.5f;
+
+	void Start () {	}
+	
+	public void ShowScores () {
+		if((numberPrefab != null) && (namePrefab != null) && (scorePrefab != null)) {
+			GameObject objectTemp;
+			GameObject ts;
+			GameObject te;
+			
+			List<Scores> list = GetHighScore ();  // we have got the high Score list from the class HighScore, those are stored in PlayerPrefs
+			float posYCurrent = posYStart;
+			for (int i = 1; i <= list.Count; i++) {
+				Debug.Log ("Highscore " + PlayerPrefs.GetString ("HighScore" + i + "name", string.Empty) + " " + PlayerPrefs.GetInt ("HighScore" + i + "score", 0));
+				
+				te = (GameObject)Instantiate(numberPrefab,new Vector3(-2.8f, posYCurrent, -1f),Quaternion.identity) as GameObject;
+				objectTemp = (GameObject)Instantiate(namePrefab,new Vector3(-2.7f, posYCurrent, -1f),Quaternion.identity) as GameObject;
+				ts = (GameObject)Instantiate(scorePrefab,new Vector3(2.4f, posYCurrent, -1f),Quaternion.identity) as GameObject;
+				te.transform.parent = container.transform;
+				objectTemp.transform.parent = container.transform;
+				ts.transform.parent = container.transform;
+				te.transform.localPosition = new Vector3(-2.8f, posYCurrent, -1f);
+				objectTemp.transform.localPosition = new Vector3(-2.7f, posYCurrent, -1f);
+				ts.transform.localPosition = new Vector3(2.4f, posYCurrent, -1f);
+				((te.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + i;
+				((te.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				((objectTemp.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = PlayerPrefs.GetString("HighScore" + i + "name", string.Empty);
+				((objectTemp.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				((ts.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + PlayerPrefs.GetInt("HighScore" + i + "score", 0);
+				((ts.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				posYCurrent += posYDelta;
+			}
+		}
+	}
+
+	public void SaveCurrScore () {
+		int score = PlayerPrefs.GetInt ("PLAYER_SCORE", 0);	// Get the score
+		string name = PlayerPrefs.GetString ("PLAYER_NAME", "Player");// Its called name.
+		Debug.Log (name + " = " + score);
+		SaveHighScore (name, score);
+	}
+	
+	public void SaveHighScore(string name, int score) { // This function calculates the new highscores and stores to playerPrefs. 
+		List<Scores> list = new List <Scores>();
+		for (int i = 1; i <= LeaderboardLength && PlayerPrefs.HasKey ("HighScore" + i + "score"); i++) {
+			Scores _score = new Scores ();
+			_score.score = PlayerPrefs.GetInt ("HighScore" + i + "score");
+			_score.name = PlayerPrefs.GetString ("HighScore" + i + "name");
+			list.Add (_score);
+		}
+		if (list.Count == 0) {
+			Scores _score = new Scores ();
+			_score.name = name;
+			_score.score = score;
+			list.Add (_score);
+		} else {
+			for (int i = 1; i <= list.Count && i <= LeaderboardLength; i++) {
+			  if (score > list [i - 1].score) { //index starts at 0 
+					Scores _score = new Scores ();
+					_score.name = name;
+					_score.score = score;
+					list.Insert (i - 1, _score);
+					break;
+			  } else if (i == list.Count && i < LeaderboardLength) {
+					Scores _score = new Scores ();
+					_score.name = name;
+					_score.score = score;
+					list.Add (_score);
+					break;
+			  }
+			}
+		}
+		for (int i = 1; i <= LeaderboardLength && i <= list.Count; i++) {
+			PlayerPrefs.SetString("HighScore"+i+"name",list[i-1].name);
+			PlayerPrefs.SetInt("HighScore"+i+"score", list[i-1].score);
+		}
+	}
+
+	public List<Scores> GetHighScore() {// Get High score from PLayerPrefs and return to the Gui class for display.
+		List<Scores> list = new List<Scores> ();
+		for (int i = 1; i <= LeaderboardLength && PlayerPrefs.HasKey ("HighScore" + i + "score"); i++) {
+			Scores _score = new Scores ();
+			_score.score = PlayerPrefs.GetInt ("HighScore" + i + "score");
+			_score.name = PlayerPrefs.GetString ("HighScore" + i + "name");
+			list.Add (_score);
+		}
+		return list;
+	}
+
+	public void ClearLeaderBoard() {
+		List<Scores> list = GetHighScore ();
+		for (int i = 1; i <= list.Count; i++) {
+			PlayerPrefs.DeleteKey("HighScore"+i+"name");
+			PlayerPrefs.DeleteKey("HighScore"+i+"score");
+		}
+	}
+	
+	public void btnExit () {
+		Application.LoadLevel("MainMenu");
+	}
+}
+
+public class Scores {
+	public int score;
+	public string name;
+}
