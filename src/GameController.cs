@@ -56,6 +56,7 @@ public class GameController : MonoBehaviour {
 	private float playerXSpeed = 10f;
 	
 	static public int gameState = 0;
+	public const int PLAY = 2; //the play state
 	
 	private int score = 0;
 	private float scoreTime = 0f;

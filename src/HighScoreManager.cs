@@ -107,7 +107,7 @@ public class HighScoreManager : MonoBehaviour {
 	}
 	
 	public void btnExit () {
-		Application.LoadLevel("MainMenu");
+		Application.LoadLevel("Scene1");
 	}
 }
 
