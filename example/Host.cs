@@ -100,7 +100,8 @@ public static class Host {
 			s.Add("car=" + F(car.position.x) + "/" + F(car.position.z) + "/" + F(e.speedForward) + "/" + string.Concat(lights.Select(l => l.activeSelf ? "1" : "0")));
 		}
 		s.Add("road=" + string.Join("/", new[] { game.road1, game.road2, game.road3 }.Select(r => F(r.transform.position.z))));
-		s.Add("ground=" + string.Concat(new[] { game.ground1, game.ground2, game.ground3 }.Select(g => g.activeSelf ? "A" : "B")));
+		GameObject[] grounds = { game.ground1, game.ground2, game.ground3, game.ground1B, game.ground2B, game.ground3B };
+		s.Add("ground=" + string.Concat(grounds.Select(g => g.activeSelf ? "1" : "0")));
 		s.Add("sky=" + game.skybox.material.name);
 		s.Add("rocks=" + On(game.rocksInBackground));
 		s.Add("swipe=" + On(game.swipe));

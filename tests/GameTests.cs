@@ -6,7 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays Scene1 as the example builds it, with nothing saved.
+// Each test plays Scene1 as the example builds it, as in a new run of the app: nothing saved, and no swipe listeners
+// left by the scenes of earlier tests.
 public class GameTests {
 	static readonly float[] lanes = { -13.07f, -9.7f, -6.13f, -2.64f };
 	StringWriter log = new StringWriter();
@@ -16,6 +17,9 @@ public class GameTests {
 		foreach (string key in new[] { "PLAYER_NAME", "PLAYER_SCORE", "CONTROL" }) PlayerPrefs.DeleteKey(key);
 		new HighScoreManager().ClearLeaderBoard();
 		Input.acceleration = new Vector3();
+		foreach (string swipe in new[] { "On_SwipeStart", "On_Swipe", "On_SwipeEnd" }) {
+			typeof(EasyTouch).GetField(swipe, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+		}
 	}
 
 	static string Play (params string[] lines) {
@@ -211,10 +215,10 @@ public class GameTests {
 	[Fact]
 	public void EveryNinetySecondsOfPlayTheSkyRocksAndGroundChangeAndChangeBack () {
 		NewGame();
-		Assert.Contains("ground=AAA sky=sky2 rocks=off", Do("wait 90"));
-		Assert.Contains("ground=BBB sky=sky2 rocks=off", Do("wait 25"));
+		Assert.Contains("ground=111000 sky=sky2 rocks=off", Do("wait 90"));
+		Assert.Contains("ground=000111 sky=sky2 rocks=off", Do("wait 25"));
 		Assert.Contains("sky=sky1 rocks=on", Do("wait 65"));
-		Assert.Contains("ground=AAA sky=sky1 rocks=on", Do("wait 25"));
+		Assert.Contains("ground=111000 sky=sky1 rocks=on", Do("wait 25"));
 	}
 
 	[Fact]
