@@ -35,7 +35,7 @@ namespace UnityEngine {
 				if (t.repeat > 0f) t.due += t.repeat; else invokes.Remove(t);
 				Call(t.owner, t.method);
 			}
-			List<BoxCollider> boxes = objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<BoxCollider>()).Where(b => b != null).ToList();
+			List<BoxCollider> boxes = Boxes();
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
 			for (int i = 0; i < boxes.Count; i++) {
 				for (int j = i + 1; j < boxes.Count; j++) {
@@ -56,7 +56,13 @@ namespace UnityEngine {
 			}
 			foreach (Object o in destroying) if (o is GameObject) Remove((GameObject)o);
 			destroying.Clear();
+			invokes.RemoveAll(t => t.owner.destroyed);
 			Input.heldBefore = new HashSet<KeyCode>(Input.held);
+		}
+
+		// the BoxColliders of the scene's active objects
+		internal static List<BoxCollider> Boxes () {
+			return objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<BoxCollider>()).Where(b => b != null).ToList();
 		}
 
 		static List<MonoBehaviour> Behaviours () {
@@ -88,7 +94,6 @@ namespace UnityEngine {
 			go.transform.parent = null;
 			objects.Remove(go);
 			visible.Remove(go);
-			invokes.RemoveAll(t => t.owner.destroyed);
 		}
 
 		static void Load () {
@@ -154,13 +159,11 @@ namespace UnityEngine {
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
 			hitInfo = new RaycastHit();
 			float nearest = maxDistance;
-			foreach (GameObject o in PlayerLoop.objects) {
-				BoxCollider box = o.GetComponent<BoxCollider>();
-				if (box == null || !o.activeInHierarchy) continue;
+			foreach (BoxCollider box in PlayerLoop.Boxes()) {
 				float distance = box.Enter(origin, direction);
 				if (distance >= 0f && distance <= nearest) {
 					nearest = distance;
-					hitInfo.transform = o.transform;
+					hitInfo.transform = box.transform;
 				}
 			}
 			return hitInfo.transform != null;

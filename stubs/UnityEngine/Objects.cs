@@ -2,6 +2,7 @@
 // written from what the scripts in src/ call. PlayerLoop (Engine.cs) plays them.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -20,11 +21,11 @@ namespace UnityEngine {
 			copy.name = original.name + "(Clone)";
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			foreach (Object o in copies.Values) {
-				for (System.Type t = o.GetType(); t != typeof(Component) && o is Component; t = t.BaseType) {
+			foreach (Component c in copies.Values.OfType<Component>()) {
+				for (System.Type t = c.GetType(); t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						object value = f.GetValue(o);
-						if (value is Object && copies.ContainsKey((Object)value)) f.SetValue(o, copies[(Object)value]);
+						object value = f.GetValue(c);
+						if (value is Object && copies.ContainsKey((Object)value)) f.SetValue(c, copies[(Object)value]);
 					}
 				}
 			}
