@@ -106,7 +106,7 @@ public static class Host {
 		s.Add("rocks=" + On(game.rocksInBackground));
 		s.Add("swipe=" + On(game.swipe));
 		s.Add("tilt=" + On(game.tiltGUI[0]));
-		s.Add("banner=" + On(ads.bannerView.isShowing));
+		s.Add("banners=" + GoogleMobileAds.Api.Ad.onScreen.OfType<GoogleMobileAds.Api.BannerView>().Count());
 		s.Add("interstitial=" + On(ads.interstitial.isShowing));
 		s.Add("pitch=" + F(game.soundHighAccel.pitch));
 		s.Add("volume=" + F(game.soundHighAccel.volume));

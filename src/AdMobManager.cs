@@ -20,6 +20,11 @@ public class AdMobManager : MonoBehaviour {
 		
 	}
 
+	void OnDestroy () {
+		this.bannerView.Destroy();
+		this.interstitial.Destroy();
+	}
+
 	void ShowBanner() {
 		if(this.bannerView != null) {
 			this.bannerView.Show();

@@ -58,17 +58,18 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void MainMenuShowsTheSavedControlAndNameAndTheBannerAfterASecond () {
+	public void MainMenuShowsTheSavedControlAndNameAndOneBannerAfterASecond () {
 		string s = Play("wait 0.5");
 		Assert.Contains("menus=menuMain ", s);
 		Assert.Contains("control=TILT", s);
-		Assert.Contains("banner=off", s);
+		Assert.Contains("banners=0", s);
 		Assert.Equal("Player", Host.game.playerName);
-		Assert.Contains("banner=on", Do("wait 0.6"));
+		Assert.Contains("banners=1", Do("wait 0.6"));
 		PlayerPrefs.SetString("CONTROL", "TOUCH");
 		PlayerPrefs.SetString("PLAYER_NAME", "Ann");
 		Assert.Contains("control=TOUCH", Do("press btnRestart"));
 		Assert.Equal("Ann", Host.game.playerName);
+		Assert.Contains("banners=1", Do("wait 1.1"));
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // A plain stand-in for the AdMob ad service (GoogleMobileAds.Api), written from what AdMobManager calls: there is no
-// network, so an ad loads at once; whether an ad shows is kept for the host to read.
+// network, so an ad loads at once; the ads on the phone's screen are kept for the host to read.
 using System;
 using System.Collections.Generic;
 
@@ -26,9 +26,11 @@ namespace GoogleMobileAds.Api {
 	public class Ad {
 		public event EventHandler<EventArgs> AdLoaded, AdOpened, AdClosing, AdClosed, AdLeftApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
+		public static List<Ad> onScreen = new List<Ad>();
 		public string adUnitId;
-		public bool isShowing;
 		protected AdRequest loaded;
+
+		public bool isShowing { get { return onScreen.Contains(this); } }
 
 		public void LoadAd (AdRequest request) {
 			loaded = request;
@@ -36,8 +38,16 @@ namespace GoogleMobileAds.Api {
 		}
 
 		protected void Open () {
-			isShowing = true;
+			if (!isShowing) onScreen.Add(this);
 			if (AdOpened != null) AdOpened(this, EventArgs.Empty);
+		}
+
+		// frees the native ad: it leaves the screen and raises no more events
+		public void Destroy () {
+			onScreen.Remove(this);
+			loaded = null;
+			AdLoaded = AdOpened = AdClosing = AdClosed = AdLeftApplication = null;
+			AdFailedToLoad = null;
 		}
 	}
 

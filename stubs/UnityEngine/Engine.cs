@@ -89,6 +89,7 @@ namespace UnityEngine {
 
 		static void Remove (GameObject go) {
 			foreach (Transform child in go.transform) Remove(child.gameObject);
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>()) if (b.awoken) Call(b, "OnDestroy");
 			go.destroyed = true;
 			foreach (Component c in go.components) c.destroyed = true;
 			go.transform.parent = null;
