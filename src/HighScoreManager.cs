@@ -24,9 +24,9 @@ public class HighScoreManager : MonoBehaviour {
 			for (int i = 1; i <= list.Count; i++) {
 				Debug.Log ("Highscore " + PlayerPrefs.GetString ("HighScore" + i + "name", string.Empty) + " " + PlayerPrefs.GetInt ("HighScore" + i + "score", 0));
 				
-				te = (GameObject)Instantiate(numberPrefab,new Vector3(-2.8f, posYCurrent, -1f),Quaternion.identity) as GameObject;
-				objectTemp = (GameObject)Instantiate(namePrefab,new Vector3(-2.7f, posYCurrent, -1f),Quaternion.identity) as GameObject;
-				ts = (GameObject)Instantiate(scorePrefab,new Vector3(2.4f, posYCurrent, -1f),Quaternion.identity) as GameObject;
+				te = (GameObject)Instantiate(numberPrefab,new Vector3(-2.8f, posYCurrent, -1f),Quaternion.identity);
+				objectTemp = (GameObject)Instantiate(namePrefab,new Vector3(-2.7f, posYCurrent, -1f),Quaternion.identity);
+				ts = (GameObject)Instantiate(scorePrefab,new Vector3(2.4f, posYCurrent, -1f),Quaternion.identity);
 				te.transform.parent = container.transform;
 				objectTemp.transform.parent = container.transform;
 				ts.transform.parent = container.transform;
