@@ -15,30 +15,30 @@ public class HighScoreManager : MonoBehaviour {
 	
 	public void ShowScores () {
 		if((numberPrefab != null) && (namePrefab != null) && (scorePrefab != null)) {
-			GameObject objectTemp;
-			GameObject ts;
-			GameObject te;
+			GameObject nameEntry;
+			GameObject scoreEntry;
+			GameObject numberEntry;
 			
 			List<Scores> list = GetHighScore ();  // we have got the high Score list from the class HighScore, those are stored in PlayerPrefs
 			float posYCurrent = posYStart;
 			for (int i = 1; i <= list.Count; i++) {
 				Debug.Log ("Highscore " + PlayerPrefs.GetString ("HighScore" + i + "name", string.Empty) + " " + PlayerPrefs.GetInt ("HighScore" + i + "score", 0));
 				
-				te = (GameObject)Instantiate(numberPrefab,new Vector3(-2.8f, posYCurrent, -1f),Quaternion.identity);
-				objectTemp = (GameObject)Instantiate(namePrefab,new Vector3(-2.7f, posYCurrent, -1f),Quaternion.identity);
-				ts = (GameObject)Instantiate(scorePrefab,new Vector3(2.4f, posYCurrent, -1f),Quaternion.identity);
-				te.transform.parent = container.transform;
-				objectTemp.transform.parent = container.transform;
-				ts.transform.parent = container.transform;
-				te.transform.localPosition = new Vector3(-2.8f, posYCurrent, -1f);
-				objectTemp.transform.localPosition = new Vector3(-2.7f, posYCurrent, -1f);
-				ts.transform.localPosition = new Vector3(2.4f, posYCurrent, -1f);
-				((te.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + i;
-				((te.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
-				((objectTemp.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = PlayerPrefs.GetString("HighScore" + i + "name", string.Empty);
-				((objectTemp.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
-				((ts.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + PlayerPrefs.GetInt("HighScore" + i + "score", 0);
-				((ts.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				numberEntry = (GameObject)Instantiate(numberPrefab,new Vector3(-2.8f, posYCurrent, -1f),Quaternion.identity);
+				nameEntry = (GameObject)Instantiate(namePrefab,new Vector3(-2.7f, posYCurrent, -1f),Quaternion.identity);
+				scoreEntry = (GameObject)Instantiate(scorePrefab,new Vector3(2.4f, posYCurrent, -1f),Quaternion.identity);
+				numberEntry.transform.parent = container.transform;
+				nameEntry.transform.parent = container.transform;
+				scoreEntry.transform.parent = container.transform;
+				numberEntry.transform.localPosition = new Vector3(-2.8f, posYCurrent, -1f);
+				nameEntry.transform.localPosition = new Vector3(-2.7f, posYCurrent, -1f);
+				scoreEntry.transform.localPosition = new Vector3(2.4f, posYCurrent, -1f);
+				((numberEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + i;
+				((numberEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				((nameEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = PlayerPrefs.GetString("HighScore" + i + "name", string.Empty);
+				((nameEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
+				((scoreEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).text = "" + PlayerPrefs.GetInt("HighScore" + i + "score", 0);
+				((scoreEntry.GetComponent("tk2dTextMesh")) as tk2dTextMesh).Commit();
 				posYCurrent += posYDelta;
 			}
 		}
