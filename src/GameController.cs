@@ -116,7 +116,7 @@ public class GameController : MonoBehaviour {
 			Application.Quit();
 		}
 		if(gameState == 1) { UpdateStartText(); return; }
-		if(gameState == 2) {
+		if(gameState == PLAY) {
 			scoreTime += Time.deltaTime * playerSpeed * 0.2f; // 0.2 give us score *10 as props for actual speed
 			score = Mathf.FloorToInt(scoreTime);
 			txtScore.text = "" + score;
@@ -349,7 +349,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	void AddEnemie () {
-		if(gameState != 2 || isPause) return;
+		if(gameState != PLAY || isPause) return;
 		Vector3 posForward = new Vector3(GetRandomEnemieXPos(), 0f,enemieStartPosZ);
 		Vector3 fwd = player.transform.TransformDirection (Vector3.forward);
 		Vector3 fwdDraw = new Vector3(posForward.x, 0.5f, posForward.z - 10f);
@@ -419,7 +419,7 @@ public class GameController : MonoBehaviour {
 	
 	void StartGame () {
 		isPause = false;
-		gameState = 2;
+		gameState = PLAY;
 		player.state = 1;
 		UpdateControls(true);
 		txtStartText.gameObject.SetActive(false);
