@@ -251,9 +251,9 @@ public class GameController : MonoBehaviour {
 		playerSpeed = Mathf.Clamp (playerSpeed, playerSpeedMin, playerSpeedMax);
 		player.transform.rotation = Quaternion.Euler((playerSpeed - playerPrevSpeed) * -5,deltaX*0.5f,deltaX*0.7f);
 		playerPrevSpeed = playerSpeed;
-		float f = (playerSpeed - playerSpeedMin) / (playerSpeedMax - playerSpeedMin);
-		f+= 0.3f;
-		soundHighAccel.pitch = f;
+		float pitch = (playerSpeed - playerSpeedMin) / (playerSpeedMax - playerSpeedMin);
+		pitch+= 0.3f;
+		soundHighAccel.pitch = pitch;
 	}
 	
 	void UpdateGroundObjects () {
@@ -398,8 +398,8 @@ public class GameController : MonoBehaviour {
 		soundHighAccel.volume = 0f;
 		soundCrush.Play();
 		UpdateControls(false);
-		Vector3 posEntoFire = new Vector3(player.transform.localPosition.x, player.transform.localPosition.y+1.3f, player.transform.localPosition.z+2f);
-		GameObject go = (GameObject)Instantiate(explosion, posEntoFire, Quaternion.identity);
+		Vector3 posExplosion = new Vector3(player.transform.localPosition.x, player.transform.localPosition.y+1.3f, player.transform.localPosition.z+2f);
+		GameObject go = (GameObject)Instantiate(explosion, posExplosion, Quaternion.identity);
 		go.transform.localScale = new Vector3(3f, 3f, 3f);
 		Invoke("ShowEndGameMenu", 3f);
 	}
